@@ -18,14 +18,14 @@ public class Money : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Each pickup adds 1 coin, or 2 under isEaster, to the total read at Start, and saves it.
+    /// Each pickup adds 1 coin, or 2 under isEaster, to the total saved at that moment, and saves it.
     /// </summary>
     void OnTriggerEnter2D(Collider2D collider)
     {
         if (collider.CompareTag("Player"))
         {
             Destroy(gameObject);
-            money = money + 1;
+            money = PlayerPrefs.GetInt("Money", 0) + 1;
 
             if (FindObjectOfType<GameLogic>().isEaster)
             {

@@ -253,17 +253,21 @@ public class GameTests
         Load("MainGame");
         GameLogic game = Get<GameLogic>();
         game.CreateMoney();
+        game.CreateMoney();
         Engine.Frame();
-        GameObject coin = Obj("Money(Clone)");
-        Engine.Touch(Obj("Player"), coin);
+        GameObject[] coins = Engine.Objects.Where(o => o.name == "Money(Clone)").ToArray();
+        foreach (GameObject coin in coins)
+        {
+            Engine.Touch(Obj("Player"), coin);
+        }
         Engine.Frame();
-        Assert.Equal(1, PlayerPrefs.GetInt("Money"));
-        Assert.DoesNotContain(coin, Engine.Objects);
+        Assert.Equal(2, PlayerPrefs.GetInt("Money"));
+        Assert.Empty(coins.Intersect(Engine.Objects));
         game.isEaster = true;
         game.CreateMoney();
         Engine.Frame();
         Engine.Touch(Obj("Player"), Obj("Money(Clone)"));
-        Assert.Equal(3, PlayerPrefs.GetInt("Money"));
+        Assert.Equal(4, PlayerPrefs.GetInt("Money"));
     }
 
     [Fact]
